@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Resources;
+using Microsoft.Cci;
+
+namespace Melbenex.Tama.Compiler {
+
+	internal sealed class EsiLocator : BaseMetadataTraverser {
+
+		/// <summary>
+		/// Takes the data of the first key starting with "EsiDict_" in this resource; a later match
+		/// in another resource replaces it.
+		/// </summary>
+		public override void Visit(IResourceReference resourceReference) {
+			base.Visit(resourceReference);
+			var n = resourceReference.Name.Value;
+			// The whole resource is copied into memory and read as a .resources set; other data
+			// makes the ResourceSet constructor throw.
+			var rs = new ResourceSet(new MemoryStream(resourceReference.Resource.Data.ToArray()));
+			var e = rs.GetEnumerator();
+			while (e.MoveNext()) {
+				var key = e.Key as string;
+				if (key != null && key.StartsWith("EsiDict_", StringComparison.Ordinal)) {
+					this.EsiXmlCompressed = (byte[])e.Value;
+					return;
+				}
+			}
+		}
+
+		public override void Visit(IEnumerable<IResourceReference> resourceReferences) {
+			base.Visit(resourceReferences);
+			// Stops the traversal once the resource list is done, so nothing after the resources
+			// is visited.
+			stopTraversal = true;
+		}
+
+		public byte[] EsiXmlCompressed { get; private set; }
+	}
+}
