@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Cci;
 using System.Linq;
 using Melbenex.Tama.Compiler.Errors;
-using Melbenex.Tama.Dsp;
 using Melbenex.Tama.Vmid5;
 using Melbenex.Tama.Vmid5.Compiler;
 using System.Text.RegularExpressions;

@@ -343,7 +343,7 @@ namespace Melbenex.Tama.Compiler {
 					location,
 					new TamaOperation(
 						location,
-						sizeOfResult > 4 ? TamaOperationCode.GetRegisterOn64BitHost : TamaOperationCode.GetRegister,
+						sizeOfResult > 4 ? TamaOperationCode.RegisterLoad2 : TamaOperationCode.RegisterLoad,
 						"get " + slot.Dereference + " : " + MethodConverter.GetName(result),
 						esiObjectIndex
 					)
@@ -364,7 +364,7 @@ namespace Melbenex.Tama.Compiler {
 					location,
 					new TamaOperation(
 						location,
-						sizeOfOperand > 4 ? TamaOperationCode.SetRegisterOn64BitHost : TamaOperationCode.SetRegister,
+						sizeOfOperand > 4 ? TamaOperationCode.RegisterStore2 : TamaOperationCode.RegisterStore,
 						"set " + slot.Dereference + " : " + MethodConverter.GetName(operand),
 						esiObjectIndex
 					)
@@ -386,7 +386,7 @@ namespace Melbenex.Tama.Compiler {
 					location,
 					new TamaOperation(
 						location,
-						sizeOfResult > 4 ? TamaOperationCode.GetArrayRegisterElementOn64BitHost : TamaOperationCode.GetArrayRegisterElement,
+						sizeOfResult > 4 ? TamaOperationCode.RegisterLoadElement2 : TamaOperationCode.RegisterLoadElement,
 						"get " + slot.Dereference + "[TOS] : " + MethodConverter.GetName(result),
 						(UInt32)slot.Length, esiObjectIndex
 					)
@@ -410,7 +410,7 @@ namespace Melbenex.Tama.Compiler {
 					location,
 					new TamaOperation(
 						location,
-						sizeOfOperand > 4 ? TamaOperationCode.SetArrayRegisterElementOn64BitHost : TamaOperationCode.SetArrayRegisterElement,
+						sizeOfOperand > 4 ? TamaOperationCode.RegisterStoreElement2 : TamaOperationCode.RegisterStoreElement,
 						"set " + slot.Dereference + "[TOS] : " + MethodConverter.GetName(operand),
 						(UInt32)slot.Length,
 						esiObjectIndex

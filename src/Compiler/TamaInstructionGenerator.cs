@@ -9,7 +9,6 @@ namespace Melbenex.Tama.Compiler {
 	using Melbenex.Tama.Compiler.Errors;
 	using Melbenex.Tama.Vmid5;
 	using Melbenex.Tama.Vmid5.Compiler;
-	using Melbenex.Utilities;
 
 	/// <summary>
 	/// Collects the methods and operations of one program, links jump sources to their targets by

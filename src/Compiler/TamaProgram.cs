@@ -1,5 +1,7 @@
 namespace Melbenex.Tama.Compiler {
+	using System;
 	using System.Collections.Generic;
+	using System.IO;
 
 	using Melbenex.Tama.Vmid5;
 
@@ -43,5 +45,12 @@ namespace Melbenex.Tama.Compiler {
 		public uint StaticFieldSize { get; set; }
 
 		public uint MaximalStackSize { get; set; }
+
+		/// <summary>
+		/// The name of the binary that the compiler writes for a program type: its assembly's file
+		/// name with the type's full name and ".tama" in place of the extension.
+		/// </summary>
+		public static string GetBinaryFileName(Type programType) =>
+			Path.ChangeExtension(Path.GetFileName(programType.Assembly.Location), programType.FullName.Replace('+', '.') + ".tama");
 	}
 }

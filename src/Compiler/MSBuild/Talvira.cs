@@ -5,7 +5,6 @@ using Melbenex.Tama;
 using Melbenex.Tama.Vmid5;
 using System.IO;
 using System.Reflection;
-using Melbenex.TriaLink;
 using Microsoft.Build;
 using Microsoft.Build.Framework;
 using Microsoft.Build.Utilities;
