@@ -418,7 +418,7 @@ namespace Melbenex.Tama.Compiler {
 					secondaryErrors.ForEach(error => host.ReportError(error));
 					// Secondary warnings alone still allow output; any secondary error suppresses
 					// writing both the listing and the binary.
-					if (!secondaryErrors.Any(error => !error.IsWarning)) //don't write bad artifacts
+					if (!secondaryErrors.Any(error => !error.IsWarning) && !Generator.ErrorReported) //don't write bad artifacts
 						try {
 							// Output names replace the extension of the unit location with the
 							// type name, e.g. "Prog.dll" with type "Drive" gives "Prog.Drive.asm"
@@ -431,7 +431,14 @@ namespace Melbenex.Tama.Compiler {
 								Generator.Emit(assemblyFile, tamaFile);
 								// Compilation is reported inside the using block, after Emit
 								// succeeded but before the files are closed.
-								host.ReportCompilation(tamaName, asmName);
+								if (!Generator.ErrorReported)
+									host.ReportCompilation(tamaName, asmName);
+							}
+							// Emit refuses a program without register layout or with unresolved
+							// jumps after the files were opened; they are not kept.
+							if (Generator.ErrorReported) {
+								File.Delete(asmName);
+								File.Delete(tamaName);
 							}
 						} catch (IOException exception) {
 							ReportError(typeDefinition.Locations, ErrorCode.WritingFailed, exception.Message);

@@ -73,11 +73,11 @@ namespace Melbenex.Tama.Compiler {
 				try {
 					//Compile source file to temporary dll
 					CompilerResults compilerResults = compiler.CompileAssemblyFromFile(compilerParams, sourceFiles);
-					if (compilerResults.Errors.Count > 0) {
-						foreach (CompilerError compilerError in compilerResults.Errors)
-							Console.Error.WriteLine(compilerError);
+					// Warnings are printed too, but only errors fail the compilation.
+					foreach (CompilerError compilerError in compilerResults.Errors)
+						Console.Error.WriteLine(compilerError);
+					if (compilerResults.Errors.HasErrors)
 						tempAssembly = null;
-					}
 				} catch (IOException ex) {
 					Console.Error.WriteLine(ex.Message);
 					tempAssembly = null;

@@ -843,7 +843,7 @@ namespace Melbenex.Tama.Compiler {
 				// OperationCode.Newobj
 				case OperationCode.Newobj:
 					EvaluateCall(operation);
-					PushEvalStack(((IMethodReference)operation.Value).Type);
+					PushEvalStack(((IMethodReference)operation.Value).ContainingType);
 					break;
 
 				// OperationCode.Newarr

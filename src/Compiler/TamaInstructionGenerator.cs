@@ -42,8 +42,15 @@ namespace Melbenex.Tama.Compiler {
 			this.host = host;
 		}
 
+		/// <summary>
+		/// Whether an error was reported for the current program; its artifacts are then not kept.
+		/// </summary>
+		internal bool ErrorReported { get; private set; }
+
 		void ReportError(ILocation location, ErrorCode errorCode, params object[] args) {
-			this.host.ReportError(new TamaCompilerErrorMessage(this.host.SourceLocationProvider, this, (new[] { location }), errorCode, args));
+			var message = new TamaCompilerErrorMessage(this.host.SourceLocationProvider, this, (new[] { location }), errorCode, args);
+			this.ErrorReported |= !message.IsWarning;
+			this.host.ReportError(message);
 		}
 
 		/// <summary>
@@ -101,6 +108,7 @@ namespace Melbenex.Tama.Compiler {
 			this.forwardOperations.Clear();
 			this.operations.Clear();
 			this.methodStack.Clear();
+			this.ErrorReported = false;
 
 			this.currentProgram = new TamaProgram(sourceLocation, this.host.Vmid);
 		}
