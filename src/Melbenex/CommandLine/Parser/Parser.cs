@@ -39,6 +39,8 @@ namespace Melbenex.CommandLine.Parser {
 		public static bool ParseArgumentsWithUsage(string[] args, object destination) {
 			if (ParseArguments(args, destination))
 				return true;
+			Console.WriteLine();
+			Console.WriteLine("Usage:");
 			Console.WriteLine(ArgumentsUsage(destination.GetType()));
 			return false;
 		}
