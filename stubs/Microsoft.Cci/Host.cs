@@ -228,10 +228,10 @@ namespace Microsoft.Cci.PeReader {
 				case null:
 				case GenericParameter _:
 					return Dummy.TypeReference;
-				case ByReferenceType byReference:
-					return Get(("*", Type(byReference.ElementType)), () => new PointerTypeWrapper(Type(byReference.ElementType)));
-				case PointerType pointer:
-					return Get(("*", Type(pointer.ElementType)), () => new PointerTypeWrapper(Type(pointer.ElementType)));
+				case ByReferenceType _:
+				case PointerType _:
+					var target = Type(((TypeSpecification)type).ElementType);
+					return Get(("*", target), () => new PointerTypeWrapper(target));
 				case ArrayType array:
 					return Get(("[]", Type(array.ElementType), array.Rank), () => new ArrayTypeWrapper(Type(array.ElementType), array.Rank));
 				case TypeSpecification specification:
