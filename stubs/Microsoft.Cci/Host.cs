@@ -250,6 +250,9 @@ namespace Microsoft.Cci.PeReader {
 			return Get(definition, () => definition.IsNested ? (TypeWrapper)new NestedTypeWrapper(this, definition) : new NamespaceTypeWrapper(this, definition));
 		}
 
+		/// <summary>The type of a value passed or held by reference, as CCI names it beside an IsByReference flag.</summary>
+		internal ITypeReference ReferencedType(TypeReference type) => Type(type is ByReferenceType byReference ? byReference.ElementType : type);
+
 		internal IFieldDefinition Field(FieldDefinition field) => field == null ? null : Get(field, () => new FieldWrapper(this, field));
 
 		internal IMethodDefinition Method(MethodDefinition method) => method == null ? null : Get(method, () => new MethodWrapper(this, method));

@@ -267,7 +267,7 @@ namespace Microsoft.Cci {
 		public uint InternedKey { get; }
 		public ITypeReference ContainingType => host.Type(Definition.DeclaringType);
 		public ITypeDefinition ContainingTypeDefinition => (ITypeDefinition)ContainingType;
-		public ITypeReference Type => host.Type(Definition.ReturnType is ByReferenceType byReference ? byReference.ElementType : Definition.ReturnType);
+		public ITypeReference Type => host.ReferencedType(Definition.ReturnType);
 		public bool ReturnValueIsByRef => Definition.ReturnType is ByReferenceType;
 		public IMethodDefinition ResolvedMethod => this;
 		public ushort ParameterCount => (ushort)Definition.Parameters.Count;
@@ -302,7 +302,7 @@ namespace Microsoft.Cci {
 		public ushort Index => (ushort)definition.Index;
 		public IName Name { get; }
 		public bool IsByReference => definition.ParameterType is ByReferenceType;
-		public ITypeReference Type => host.Type(definition.ParameterType is ByReferenceType byReference ? byReference.ElementType : definition.ParameterType);
+		public ITypeReference Type => host.ReferencedType(definition.ParameterType);
 		public IEnumerable<ICustomAttribute> Attributes => AttributeWrapper.Of(host, definition.CustomAttributes);
 		public IEnumerable<ILocation> Locations => method.Locations;
 	}
@@ -324,7 +324,7 @@ namespace Microsoft.Cci {
 		public ITypeReference Type {
 			get {
 				var type = Variable.VariableType is PinnedType pinned ? pinned.ElementType : Variable.VariableType;
-				return host.Type(type is ByReferenceType byReference ? byReference.ElementType : type);
+				return host.ReferencedType(type);
 			}
 		}
 		public IEnumerable<ILocation> Locations => Method.Locations;
