@@ -144,11 +144,11 @@ namespace Microsoft.Cci.PeReader {
 			}
 		}
 
-		/// <summary>A missing file or one that is no assembly gives Dummy.Unit.</summary>
+		/// <summary>A missing file or one that is no assembly, such as a module without a manifest, gives Dummy.Unit.</summary>
 		public IUnit LoadUnitFrom(string location) {
 			try {
 				var module = ModuleDefinition.ReadModule(location, new ReaderParameters { AssemblyResolver = resolver, InMemory = true });
-				return Register(module.Assembly, location);
+				return module.Assembly == null ? Dummy.Unit : Register(module.Assembly, location);
 			} catch (Exception e) when (e is IOException || e is BadImageFormatException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException) {
 				return Dummy.Unit;
 			}

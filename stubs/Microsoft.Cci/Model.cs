@@ -274,25 +274,63 @@ namespace Microsoft.Cci {
 		public bool IsStatic => Definition.IsStatic;
 		public bool IsVirtual => Definition.IsVirtual;
 		public bool IsStaticConstructor => Definition.IsConstructor && Definition.IsStatic;
-		public CallingConvention CallingConvention =>
-			(CallingConvention)Definition.CallingConvention
-			| (Definition.HasThis ? CallingConvention.HasThis : 0)
-			| (Definition.ExplicitThis ? CallingConvention.ExplicitThis : 0);
+		public CallingConvention CallingConvention => Convention(Definition);
 		public IEnumerable<IParameterDefinition> Parameters =>
 			parameters ?? (parameters = Definition.Parameters.Select(parameter => (IParameterDefinition)new ParameterWrapper(host, this, parameter)).ToArray());
-		public IMethodBody Body => body ?? (body = Definition.HasBody ? new MethodBodyWrapper(host, this) : Dummy.MethodBody);
+		/// <summary>An extern method without DllImport has no flag that Cecil's HasBody reads, only no RVA.</summary>
+		public IMethodBody Body => body ?? (body = Definition.HasBody && Definition.RVA != 0 ? new MethodBodyWrapper(host, this) : Dummy.MethodBody);
 		public IEnumerable<ICustomAttribute> Attributes => AttributeWrapper.Of(host, Definition.CustomAttributes);
 		/// <summary>A method's location is its start.</summary>
 		public IEnumerable<ILocation> Locations => new ILocation[] { new ILLocation(this, 0) };
+		public void Dispatch(IMetadataVisitor visitor) => visitor.Visit(this);
+
+		internal static CallingConvention Convention(MethodReference method) =>
+			(CallingConvention)method.CallingConvention
+			| (method.HasThis ? CallingConvention.HasThis : 0)
+			| (method.ExplicitThis ? CallingConvention.ExplicitThis : 0);
+	}
+
+	/// <summary>
+	/// A callee that Mono.Cecil cannot resolve, such as a method of a missing assembly or an accessor
+	/// of a multi-dimensional array: its own definition, like CCI's dummy, with the reference's
+	/// signature and no attributes, location or body.
+	/// </summary>
+	sealed class UnresolvedMethod : IMethodDefinition {
+		readonly DefaultHost host;
+		readonly MethodReference reference;
+
+		internal UnresolvedMethod(DefaultHost host, MethodReference reference) {
+			this.host = host;
+			this.reference = reference;
+			Name = host.NameTable.GetNameFor(reference.Name);
+			InternedKey = Dummy.NextKey();
+		}
+
+		public IName Name { get; }
+		public uint InternedKey { get; }
+		public ITypeReference ContainingType => host.Type(reference.DeclaringType);
+		public ITypeDefinition ContainingTypeDefinition => ContainingType.ResolvedType;
+		public ITypeReference Type => host.ReferencedType(reference.ReturnType);
+		public bool ReturnValueIsByRef => reference.ReturnType is ByReferenceType;
+		public IMethodDefinition ResolvedMethod => this;
+		public ushort ParameterCount => (ushort)reference.Parameters.Count;
+		public bool IsStatic => !reference.HasThis;
+		public bool IsVirtual => false;
+		public bool IsStaticConstructor => false;
+		public CallingConvention CallingConvention => MethodWrapper.Convention(reference);
+		public IEnumerable<IParameterDefinition> Parameters => reference.Parameters.Select(parameter => new ParameterWrapper(host, this, parameter));
+		public IMethodBody Body => Dummy.MethodBody;
+		public IEnumerable<ICustomAttribute> Attributes => Enumerable.Empty<ICustomAttribute>();
+		public IEnumerable<ILocation> Locations => Enumerable.Empty<ILocation>();
 		public void Dispatch(IMetadataVisitor visitor) => visitor.Visit(this);
 	}
 
 	sealed class ParameterWrapper : IParameterDefinition {
 		readonly DefaultHost host;
-		readonly MethodWrapper method;
+		readonly IMethodDefinition method;
 		readonly ParameterDefinition definition;
 
-		internal ParameterWrapper(DefaultHost host, MethodWrapper method, ParameterDefinition definition) {
+		internal ParameterWrapper(DefaultHost host, IMethodDefinition method, ParameterDefinition definition) {
 			this.host = host;
 			this.method = method;
 			this.definition = definition;
@@ -381,7 +419,7 @@ namespace Microsoft.Cci {
 				case FieldReference field:
 					return host.Field(Resolve(field.Resolve));
 				case MethodReference callee:
-					return host.Method(Resolve(callee.Resolve));
+					return host.Method(Resolve(callee.Resolve)) ?? host.Get(callee, () => (IMethodReference)new UnresolvedMethod(host, callee));
 				case TypeReference type:
 					return host.Type(code == Code.Newarr ? new ArrayType(type) : type);
 				default:

@@ -85,6 +85,24 @@ namespace Faulty {
 		}
 	}
 
+	public static class Native {
+		public static extern int Get();
+	}
+
+	// A method without a body has no source position: the extern one is reported at the binary,
+	// and the array's constructor and accessor, which Cecil cannot resolve, at no location.
+	[Tama]
+	public static class Bodiless {
+		static int count;
+		static int[,] matrix = new int[2, 2];
+
+		[TamaTask(Task.Cyclic)]
+		public static void Cycle() {
+			count = Native.Get();
+			matrix[0, 1] = count;
+		}
+	}
+
 	[Tama]
 	public static class NoRegister {
 		static int count;

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Mono.Cecil;
 using Xunit;
 
 namespace Melbenex.Tama.Compiler.Tests {
@@ -17,6 +18,9 @@ namespace Melbenex.Tama.Compiler.Tests {
 				if (marker.Success)
 					Assert.Matches(@"Faulty\.cs\(" + (line + 1) + @",\d+\)\S*: error TAM" + marker.Groups[1].Value + ": ", output);
 			}
+			Assert.Matches(@"(?m)^Faulty\.dll: error TAM0109: ", output);
+			Assert.Equal(3, Regex.Matches(output, "error TAM0109: ").Count);
+			Assert.DoesNotContain("Unhandled Exception", output);
 			Assert.Empty(Directory.GetFiles(folder, "*.asm").Concat(Directory.GetFiles(folder, "*.tama")));
 		}
 
@@ -24,8 +28,10 @@ namespace Melbenex.Tama.Compiler.Tests {
 		public void ReportsAMissingFileOrOneThatIsNoAssembly() {
 			var folder = Tamac.NewFolder();
 			File.WriteAllText(Path.Combine(folder, "Text.dll"), "no assembly");
+			using (var module = ModuleDefinition.CreateModule("Module", ModuleKind.NetModule))
+				module.Write(Path.Combine(folder, "Module.dll"));
 
-			foreach (var file in new[] { "Text.dll", "Missing.dll" }) {
+			foreach (var file in new[] { "Text.dll", "Module.dll", "Missing.dll" }) {
 				var (exitCode, output) = Tamac.Run(folder, "-nologo", file);
 
 				Assert.Equal(1, exitCode);
