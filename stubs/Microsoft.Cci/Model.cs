@@ -249,80 +249,63 @@ namespace Microsoft.Cci {
 		public IEnumerable<ILocation> Locations => ContainingTypeDefinition.Locations;
 	}
 
-	sealed class MethodWrapper : IMethodDefinition {
-		readonly DefaultHost host;
+	/// <summary>
+	/// What a method's signature gives, the same for a definition and for a callee that Mono.Cecil
+	/// cannot resolve, such as a method of a missing assembly or an accessor of a multi-dimensional
+	/// array. Like CCI's dummy, such a callee has no attributes, location or body.
+	/// </summary>
+	class UnresolvedMethod : IMethodDefinition {
+		protected readonly DefaultHost host;
+		readonly MethodReference signature;
 		IParameterDefinition[] parameters;
+
+		internal UnresolvedMethod(DefaultHost host, MethodReference signature) {
+			this.host = host;
+			this.signature = signature;
+			Name = host.NameTable.GetNameFor(signature.Name);
+			InternedKey = Dummy.NextKey();
+		}
+
+		public IName Name { get; }
+		public uint InternedKey { get; }
+		public ITypeReference ContainingType => host.Type(signature.DeclaringType);
+		public ITypeDefinition ContainingTypeDefinition => ContainingType.ResolvedType;
+		public ITypeReference Type => host.ReferencedType(signature.ReturnType);
+		public bool ReturnValueIsByRef => signature.ReturnType is ByReferenceType;
+		public IMethodDefinition ResolvedMethod => this;
+		public ushort ParameterCount => (ushort)signature.Parameters.Count;
+		public virtual bool IsStatic => !signature.HasThis;
+		public virtual bool IsVirtual => false;
+		public virtual bool IsStaticConstructor => false;
+		public CallingConvention CallingConvention =>
+			(CallingConvention)signature.CallingConvention
+			| (signature.HasThis ? CallingConvention.HasThis : 0)
+			| (signature.ExplicitThis ? CallingConvention.ExplicitThis : 0);
+		public IEnumerable<IParameterDefinition> Parameters =>
+			parameters ?? (parameters = signature.Parameters.Select(parameter => (IParameterDefinition)new ParameterWrapper(host, this, parameter)).ToArray());
+		public virtual IMethodBody Body => Dummy.MethodBody;
+		public virtual IEnumerable<ICustomAttribute> Attributes => Enumerable.Empty<ICustomAttribute>();
+		public virtual IEnumerable<ILocation> Locations => Enumerable.Empty<ILocation>();
+		public void Dispatch(IMetadataVisitor visitor) => visitor.Visit(this);
+	}
+
+	sealed class MethodWrapper : UnresolvedMethod {
 		IMethodBody body;
 
-		internal MethodWrapper(DefaultHost host, MethodDefinition definition) {
-			this.host = host;
+		internal MethodWrapper(DefaultHost host, MethodDefinition definition) : base(host, definition) {
 			Definition = definition;
-			Name = host.NameTable.GetNameFor(definition.Name);
-			InternedKey = Dummy.NextKey();
 		}
 
 		internal MethodDefinition Definition { get; }
 		internal AssemblyWrapper Unit => host.Assembly(Definition.Module.Assembly);
-		public IName Name { get; }
-		public uint InternedKey { get; }
-		public ITypeReference ContainingType => host.Type(Definition.DeclaringType);
-		public ITypeDefinition ContainingTypeDefinition => (ITypeDefinition)ContainingType;
-		public ITypeReference Type => host.ReferencedType(Definition.ReturnType);
-		public bool ReturnValueIsByRef => Definition.ReturnType is ByReferenceType;
-		public IMethodDefinition ResolvedMethod => this;
-		public ushort ParameterCount => (ushort)Definition.Parameters.Count;
-		public bool IsStatic => Definition.IsStatic;
-		public bool IsVirtual => Definition.IsVirtual;
-		public bool IsStaticConstructor => Definition.IsConstructor && Definition.IsStatic;
-		public CallingConvention CallingConvention => Convention(Definition);
-		public IEnumerable<IParameterDefinition> Parameters =>
-			parameters ?? (parameters = Definition.Parameters.Select(parameter => (IParameterDefinition)new ParameterWrapper(host, this, parameter)).ToArray());
+		public override bool IsStatic => Definition.IsStatic;
+		public override bool IsVirtual => Definition.IsVirtual;
+		public override bool IsStaticConstructor => Definition.IsConstructor && Definition.IsStatic;
 		/// <summary>An extern method without DllImport has no flag that Cecil's HasBody reads, only no RVA.</summary>
-		public IMethodBody Body => body ?? (body = Definition.HasBody && Definition.RVA != 0 ? new MethodBodyWrapper(host, this) : Dummy.MethodBody);
-		public IEnumerable<ICustomAttribute> Attributes => AttributeWrapper.Of(host, Definition.CustomAttributes);
+		public override IMethodBody Body => body ?? (body = Definition.HasBody && Definition.RVA != 0 ? new MethodBodyWrapper(host, this) : Dummy.MethodBody);
+		public override IEnumerable<ICustomAttribute> Attributes => AttributeWrapper.Of(host, Definition.CustomAttributes);
 		/// <summary>A method's location is its start.</summary>
-		public IEnumerable<ILocation> Locations => new ILocation[] { new ILLocation(this, 0) };
-		public void Dispatch(IMetadataVisitor visitor) => visitor.Visit(this);
-
-		internal static CallingConvention Convention(MethodReference method) =>
-			(CallingConvention)method.CallingConvention
-			| (method.HasThis ? CallingConvention.HasThis : 0)
-			| (method.ExplicitThis ? CallingConvention.ExplicitThis : 0);
-	}
-
-	/// <summary>
-	/// A callee that Mono.Cecil cannot resolve, such as a method of a missing assembly or an accessor
-	/// of a multi-dimensional array: its own definition, like CCI's dummy, with the reference's
-	/// signature and no attributes, location or body.
-	/// </summary>
-	sealed class UnresolvedMethod : IMethodDefinition {
-		readonly DefaultHost host;
-		readonly MethodReference reference;
-
-		internal UnresolvedMethod(DefaultHost host, MethodReference reference) {
-			this.host = host;
-			this.reference = reference;
-			Name = host.NameTable.GetNameFor(reference.Name);
-			InternedKey = Dummy.NextKey();
-		}
-
-		public IName Name { get; }
-		public uint InternedKey { get; }
-		public ITypeReference ContainingType => host.Type(reference.DeclaringType);
-		public ITypeDefinition ContainingTypeDefinition => ContainingType.ResolvedType;
-		public ITypeReference Type => host.ReferencedType(reference.ReturnType);
-		public bool ReturnValueIsByRef => reference.ReturnType is ByReferenceType;
-		public IMethodDefinition ResolvedMethod => this;
-		public ushort ParameterCount => (ushort)reference.Parameters.Count;
-		public bool IsStatic => !reference.HasThis;
-		public bool IsVirtual => false;
-		public bool IsStaticConstructor => false;
-		public CallingConvention CallingConvention => MethodWrapper.Convention(reference);
-		public IEnumerable<IParameterDefinition> Parameters => reference.Parameters.Select(parameter => new ParameterWrapper(host, this, parameter));
-		public IMethodBody Body => Dummy.MethodBody;
-		public IEnumerable<ICustomAttribute> Attributes => Enumerable.Empty<ICustomAttribute>();
-		public IEnumerable<ILocation> Locations => Enumerable.Empty<ILocation>();
-		public void Dispatch(IMetadataVisitor visitor) => visitor.Visit(this);
+		public override IEnumerable<ILocation> Locations => new ILocation[] { new ILLocation(this, 0) };
 	}
 
 	sealed class ParameterWrapper : IParameterDefinition {
