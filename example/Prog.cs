@@ -39,23 +39,34 @@ namespace Example {
 		}
 	}
 
+	/// <summary>The limits of a value; a value type, whose methods get the address of the instance.</summary>
+	public struct Range {
+		public int Low;
+		public int High;
+
+		public int Clamp(int value) {
+			if (value > High)
+				return High;
+			if (value < Low)
+				return Low;
+			return value;
+		}
+	}
+
 	[Tama]
 	public static class Prog {
 		static int mode;
 		static int cycles;
 		static float[] history;
 		static Filter filter;
+		static Range range;
 
 		static Prog() {
 			mode = 1;
 			history = new float[4];
 			filter = new Filter();
-		}
-
-		static int Clamp(int value, int limit) {
-			if (value > limit)
-				return limit;
-			return value < -limit ? -limit : value;
+			range.Low = -1000;
+			range.High = 1000;
 		}
 
 		[TamaTask(Task.Cyclic)]
@@ -76,7 +87,7 @@ namespace Example {
 					Registers.Axis1.Velocity = -smooth;
 					break;
 			}
-			Registers.Command = Clamp((int)(smooth * 100), 1000);
+			Registers.Command = range.Clamp((int)(smooth * 100));
 		}
 
 		[TamaTask(Task.Startup)]

@@ -21,12 +21,12 @@ namespace Melbenex.Tama.Compiler {
 			namespaceTypeDefinition.ContainingNamespace.Dispatch(this);
 		}
 
-		/// <summary>
-		/// Only nested namespaces are handled, so a root namespace does not lead on to the unit and
-		/// Assembly stays null.
-		/// </summary>
 		public override void Visit(INestedUnitNamespace nestedUnitNamespace) {
 			nestedUnitNamespace.Unit.Dispatch(this);
+		}
+
+		public override void Visit(IRootUnitNamespace rootUnitNamespace) {
+			rootUnitNamespace.Unit.Dispatch(this);
 		}
 
 		public override void Visit(IAssembly assembly) {

@@ -16,8 +16,10 @@ namespace Melbenex.Tama.Compiler {
 		public override void Visit(IResourceReference resourceReference) {
 			base.Visit(resourceReference);
 			var n = resourceReference.Name.Value;
-			// The whole resource is copied into memory and read as a .resources set; other data
-			// makes the ResourceSet constructor throw.
+			// Only a .resources set is copied into memory and read; other data, such as a plain
+			// file, would make the ResourceSet constructor throw.
+			if (!n.EndsWith(".resources", StringComparison.Ordinal))
+				return;
 			var rs = new ResourceSet(new MemoryStream(resourceReference.Resource.Data.ToArray()));
 			var e = rs.GetEnumerator();
 			while (e.MoveNext()) {

@@ -38,9 +38,8 @@ namespace Melbenex.Tama.Compiler {
 				// alike.
 				code = (int)(loc.Offset ^ loc.MethodDefinition.InternedKey ^ loc.MethodDefinition.ContainingType.InternedKey ^ loc.Document.Name.UniqueKey);
 			} else if (obj != null) {
-				// Mixes in the object's own hash, so two different non-IL locations of one
-				// document may hash differently although Equals calls them equal.
-				code = obj.GetHashCode() ^ obj.Document.Name.UniqueKey;
+				// Only the document, which is all that Equals compares for non-IL locations.
+				code = obj.Document.Name.UniqueKey;
 			} else {
 				code = 0;
 			}

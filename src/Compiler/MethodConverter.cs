@@ -521,8 +521,9 @@ namespace Melbenex.Tama.Compiler {
 			// with the final frame size afterwards.
 			Task? task = this.programConverter.GetTamacTask(method);
 			this.generator.PushMethod(method, task);
+			// The this slot holds a reference, or in a value type the address of the instance.
 			if (!method.IsStatic) {
-				LocalsSize += GetSizeOfType(method.ContainingType);
+				LocalsSize += 1;
 			}
 
 			base.Visit(method);

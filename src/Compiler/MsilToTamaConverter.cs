@@ -429,11 +429,10 @@ namespace Melbenex.Tama.Compiler {
 							using (var assemblyFile = new StreamWriter(asmName))
 							using (var tamaFile = new BinaryWriter(new FileStream(tamaName, FileMode.Create))) {
 								Generator.Emit(assemblyFile, tamaFile);
-								// Compilation is reported inside the using block, after Emit
-								// succeeded but before the files are closed.
-								if (!Generator.ErrorReported)
-									host.ReportCompilation(tamaName, asmName);
 							}
+							// Compilation is reported once the files are closed.
+							if (!Generator.ErrorReported)
+								host.ReportCompilation(tamaName, asmName);
 							// Emit refuses a program without register layout or with unresolved
 							// jumps after the files were opened; they are not kept.
 							if (Generator.ErrorReported) {

@@ -169,10 +169,10 @@ namespace Melbenex.Tama.Compiler {
 			var location = operation.Location;
 			var operandType = PopEvalStack(location);
 			// UInt32 and IntPtr are accepted as untyped addresses; any other operand must be a
-			// pointer to the loaded type.
+			// pointer to a type that the loaded type stands for on the stack, e.g. sbyte for int.
 			if (operandType != types.SystemUInt32 && operandType != types.SystemIntPtr) {
 				var pointerType = operandType as IPointerTypeReference;
-				if (pointerType == null || !TypeHelper.TypesAreEquivalent(pointerType.TargetType, type)) {
+				if (pointerType == null || !TypesAreStackEquivalent(pointerType.TargetType, type)) {
 					owner.ReportSecondaryError(location, ErrorCode.IllegalMsil);
 				}
 			}
@@ -477,6 +477,8 @@ namespace Melbenex.Tama.Compiler {
 					// same order; the copy keeps later pushes and pops from altering the stack
 					// stored for this location or shared by other pending branches.
 					evalStack = new Stack<Object>(associatedEvalStack.Reverse());
+					// The size follows the stack of this path, not the one where the last path ended.
+					currentStackSize = (uint)evalStack.OfType<ITypeReference>().Sum(type => MethodConverter.GetSizeOfType(type));
 					Visit(operation);
 				}
 			}
@@ -536,7 +538,7 @@ namespace Melbenex.Tama.Compiler {
 					if (parameter != null) {
 						if (parameter.IsByReference) PushEvalStack(types.SystemIntPtr);
 						else PushEvalStack(parameter.Type);
-					} else PushEvalStack(currentMethod.ContainingType);
+					} else PushEvalStack(currentMethod.ContainingType.IsValueType ? types.SystemIntPtr : currentMethod.ContainingType);
 					break;
 
 				// OperationCode.Ldloc_0/1/2/3, Ldloc, Ldloc_S
@@ -609,9 +611,15 @@ namespace Melbenex.Tama.Compiler {
 					EvaluateCall(operation);
 					break;
 
-				case OperationCode.Calli:
-					PopEvalStack(location);
-					EvaluateCall(operation);
+				case OperationCode.Calli: {
+						// The operand is the function pointer's type, whose signature gives the
+						// arguments below the pointer and the result.
+						PopEvalStack(location);
+						var signature = (IFunctionPointerTypeReference)operation.Value;
+						for (var i = 0; i < signature.ParameterCount; i++) PopEvalStack(location);
+						if (!signature.IsStatic) PopEvalStack(location);
+						if (!TypeHelper.TypesAreEquivalent(signature.Type, types.SystemVoid)) PushEvalStack(signature.Type);
+					}
 					break;
 
 				case OperationCode.Ret: {
@@ -689,8 +697,11 @@ namespace Melbenex.Tama.Compiler {
 
 				case OperationCode.Ldind_I1:
 				case OperationCode.Ldind_I4:
-				case OperationCode.Ldind_I:
 					EvaluateLoadIndirect(operation, types.SystemInt32);
+					break;
+
+				case OperationCode.Ldind_I:
+					EvaluateLoadIndirect(operation, types.SystemIntPtr);
 					break;
 
 				case OperationCode.Ldind_U4:

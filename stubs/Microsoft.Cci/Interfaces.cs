@@ -21,6 +21,7 @@ namespace Microsoft.Cci {
 		void Visit(INamespaceTypeDefinition namespaceTypeDefinition);
 		void Visit(INestedTypeDefinition nestedTypeDefinition);
 		void Visit(INestedUnitNamespace nestedUnitNamespace);
+		void Visit(IRootUnitNamespace rootUnitNamespace);
 		void Visit(IMethodDefinition method);
 	}
 
@@ -52,6 +53,9 @@ namespace Microsoft.Cci {
 	}
 
 	public interface INestedUnitNamespace : IUnitNamespace {
+	}
+
+	public interface IRootUnitNamespace : IUnitNamespace {
 	}
 
 	public interface IResourceReference {
@@ -86,6 +90,12 @@ namespace Microsoft.Cci {
 
 	public interface IPointerTypeReference : ITypeReference {
 		ITypeReference TargetType { get; }
+	}
+
+	public interface IFunctionPointerTypeReference : ITypeReference {
+		bool IsStatic { get; }
+		ushort ParameterCount { get; }
+		ITypeReference Type { get; }
 	}
 
 	public interface ITypeDefinition : ITypeReference {

@@ -53,7 +53,7 @@ namespace Microsoft.Cci {
 		public IEnumerable<byte> Data { get; }
 	}
 
-	sealed class UnitNamespace : INestedUnitNamespace {
+	sealed class UnitNamespace : INestedUnitNamespace, IRootUnitNamespace {
 		readonly bool isRoot;
 
 		internal UnitNamespace(IUnit unit, bool isRoot) {
@@ -64,8 +64,10 @@ namespace Microsoft.Cci {
 		public IUnit Unit { get; }
 
 		public void Dispatch(IMetadataVisitor visitor) {
-			if (!isRoot)
-				visitor.Visit(this);
+			if (isRoot)
+				visitor.Visit((IRootUnitNamespace)this);
+			else
+				visitor.Visit((INestedUnitNamespace)this);
 		}
 	}
 
@@ -139,6 +141,23 @@ namespace Microsoft.Cci {
 		public override PrimitiveTypeCode TypeCode => PrimitiveTypeCode.Pointer;
 		internal override string Key => ((TypeBase)TargetType).Key + "*";
 		internal override string Format(NameFormattingOptions options) => TypeHelper.GetTypeName(TargetType, options) + "*";
+	}
+
+	/// <summary>The type of a function pointer, calli's operand: the signature of the method it points to.</summary>
+	sealed class FunctionPointerTypeWrapper : TypeBase, IFunctionPointerTypeReference {
+		readonly DefaultHost host;
+		readonly IMethodSignature signature;
+
+		internal FunctionPointerTypeWrapper(DefaultHost host, IMethodSignature signature) {
+			this.host = host;
+			this.signature = signature;
+		}
+
+		public bool IsStatic => !signature.HasThis;
+		public ushort ParameterCount => (ushort)signature.Parameters.Count;
+		public ITypeReference Type => host.Type(signature.ReturnType);
+		internal override string Key => null;
+		internal override string Format(NameFormattingOptions options) => "function pointer";
 	}
 
 	abstract class TypeWrapper : TypeBase {
@@ -405,6 +424,8 @@ namespace Microsoft.Cci {
 					return host.Method(Resolve(callee.Resolve)) ?? host.Get(callee, () => (IMethodReference)new UnresolvedMethod(host, callee));
 				case TypeReference type:
 					return host.Type(code == Code.Newarr ? new ArrayType(type) : type);
+				case CallSite signature:
+					return new FunctionPointerTypeWrapper(host, signature);
 				default:
 					return instruction.Operand;
 			}

@@ -16,6 +16,9 @@ namespace Microsoft.Cci {
 		public virtual void Visit(INestedUnitNamespace nestedUnitNamespace) {
 		}
 
+		public virtual void Visit(IRootUnitNamespace rootUnitNamespace) {
+		}
+
 		public virtual void Visit(IMethodDefinition method) {
 		}
 	}

@@ -104,6 +104,18 @@ namespace Faulty {
 	}
 
 	[Tama]
+	public static unsafe class Indirect {
+		static int count;
+
+		static int One() => 1;
+
+		[TamaTask(Task.Cyclic)]
+		public static void Cycle() {
+			count = ((delegate*<int>)&One)(); // TAM0102
+		}
+	}
+
+	[Tama]
 	public static class NoRegister {
 		static int count;
 

@@ -22,7 +22,7 @@ namespace Melbenex.Tama.Compiler.Tests {
 			Assert.Contains("# Target virtual machine (VMID): 0x00000005", listing);
 			Assert.Contains("# Source: Example.Prog, Prog.dll", listing);
 			Assert.Contains("# Target register layout (RLID): 0x00000007", listing);
-			Assert.Contains("# Space for static fields: 0x00000004", listing);
+			Assert.Contains("# Space for static fields: 0x00000006", listing);
 			Assert.Matches(@"# Init entry point +: 0x00000001 ", listing);
 			Assert.Contains("0x00000000   halt", listing);
 			// Register indices come from EsiDict.7.xml as (index << 8) + subindex.
@@ -32,10 +32,15 @@ namespace Melbenex.Tama.Compiler.Tests {
 			// A built-in method becomes its single instruction.
 			Assert.Matches(@"\n0x[0-9a-f]{8}   sqrt +# square root", listing);
 			Assert.DoesNotContain("   nop ", listing);
+			// In a value type's method this is one slot, the instance's address, before the
+			// parameters; each path of Range.Clamp counts only its own stack.
+			Assert.Contains("ldloc     0x00000001                             # load 0th argument value : int", listing);
+			Assert.Contains("ldfld     0x00000001                             # load field High : int", listing);
+			Assert.Contains("# Maximal stack size: 0x00000011", listing);
 
 			var binary = File.ReadAllBytes(Path.Combine(folder, "Prog.Example.Prog.tama"));
 			Assert.Equal("Tama", Encoding.ASCII.GetString(binary, 0, 4));
-			Assert.Equal(new uint[] { 5, 7, 4 }, new[] { 4, 8, 12 }.Select(offset => BitConverter.ToUInt32(binary, offset)));
+			Assert.Equal(new uint[] { 5, 7, 6 }, new[] { 4, 8, 12 }.Select(offset => BitConverter.ToUInt32(binary, offset)));
 			using (var md5 = MD5.Create())
 				Assert.Equal(md5.ComputeHash(binary, 0, binary.Length - 16), binary.Skip(binary.Length - 16));
 			// The entry table and the code match the listing: the Cyclic entry, then one word per

@@ -1,6 +1,7 @@
 using System.IO;
 using System.IO.Compression;
 using System.Resources;
+using System.Text;
 using Mono.Cecil;
 using Xunit;
 
@@ -28,6 +29,7 @@ namespace Melbenex.Tama.Compiler.Tests {
 			using (var writer = new ResourceWriter(resources))
 				writer.AddResource("EsiDict_7", compressed.ToArray());
 			using (var assembly = AssemblyDefinition.ReadAssembly(Path.Combine(Tamac.Bin, "Prog.dll"))) {
+				assembly.MainModule.Resources.Add(new EmbeddedResource("Example.Readme.txt", ManifestResourceAttributes.Public, Encoding.ASCII.GetBytes("no resource set")));
 				assembly.MainModule.Resources.Add(new EmbeddedResource("Example.Esi.resources", ManifestResourceAttributes.Public, resources.ToArray()));
 				assembly.Write(Path.Combine(folder, "Prog.dll"));
 			}
