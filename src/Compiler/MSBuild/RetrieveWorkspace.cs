@@ -86,9 +86,6 @@ namespace Melbenex.Tama.Compiler.MSBuild {
 						} catch (DirectoryNotFoundException e) {
 							dir = null;
 							this.Log.LogErrorFromException(e);
-						} catch (UnauthorizedAccessException e) {
-							dir = null;
-							this.Log.LogErrorFromException(e);
 						}
 					} while (WorkspaceDirectory == null && dir != null);
 				}
