@@ -430,14 +430,14 @@ namespace Melbenex.Tama.Compiler {
 							using (var tamaFile = new BinaryWriter(new FileStream(tamaName, FileMode.Create))) {
 								Generator.Emit(assemblyFile, tamaFile);
 							}
-							// Compilation is reported once the files are closed.
-							if (!Generator.ErrorReported)
-								host.ReportCompilation(tamaName, asmName);
 							// Emit refuses a program without register layout or with unresolved
-							// jumps after the files were opened; they are not kept.
+							// jumps after the files were opened; they are not kept. Otherwise
+							// compilation is reported once the files are closed.
 							if (Generator.ErrorReported) {
 								File.Delete(asmName);
 								File.Delete(tamaName);
+							} else {
+								host.ReportCompilation(tamaName, asmName);
 							}
 						} catch (IOException exception) {
 							ReportError(typeDefinition.Locations, ErrorCode.WritingFailed, exception.Message);
