@@ -12,9 +12,9 @@ namespace Melbenex.Tama.Compiler {
 	internal struct ErrorSource {
 
 		public ErrorSource(IErrorMessage message) {
-			var sem = message as ISourceErrorMessage;
-			if (sem != null) {
-				var location = sem.SourceLocation;
+			var sourceErrorMessage = message as ISourceErrorMessage;
+			if (sourceErrorMessage != null) {
+				var location = sourceErrorMessage.SourceLocation;
 				if (location != null) {
 					var document = location.SourceDocument;
 					this.fileName = document.Location;

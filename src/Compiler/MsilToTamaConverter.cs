@@ -396,10 +396,10 @@ namespace Melbenex.Tama.Compiler {
 				// Marks the program type as visited so that static field lookups from satellite
 				// types never re-traverse it and never add its fields twice.
 				visitedTypes.Add(typeDefinition, null);
-				var unit = typeDefinition as INamespaceTypeDefinition;
+				var namespaceType = typeDefinition as INamespaceTypeDefinition;
 				string path;
-				if (unit is not null)
-					path = unit.ContainingUnitNamespace.Unit.Location;
+				if (namespaceType is not null)
+					path = namespaceType.ContainingUnitNamespace.Unit.Location;
 				else
 					path = "unit";
 

@@ -59,11 +59,11 @@ namespace Melbenex.Tama.Compiler {
 						// References that do not exist are skipped without a message. Existing
 						// ones are copied beside the temporary dll, and the copies are referenced.
 						if (File.Exists(reference)) {
-							var cp = Path.Combine(temp.TempDir, Path.GetFileName(reference));
-							temp.AddFile(cp, temp.KeepFiles);
+							var referenceCopy = Path.Combine(temp.TempDir, Path.GetFileName(reference));
+							temp.AddFile(referenceCopy, temp.KeepFiles);
 
-							File.Copy(reference, cp, true);
-							compilerParams.ReferencedAssemblies.Add(cp);
+							File.Copy(reference, referenceCopy, true);
+							compilerParams.ReferencedAssemblies.Add(referenceCopy);
 						}
 					}
 				}
@@ -133,18 +133,18 @@ namespace Melbenex.Tama.Compiler {
 						// isSucceeded.
 						compiler.Errors += (sender, eventArgs) => {
 							foreach (var error in eventArgs.Errors) {
-								var identifiedResult = new ErrorSource(error);
-								string info;
+								var source = new ErrorSource(error);
+								string severity;
 								if (error.IsWarning) {
-									info = "warning";
+									severity = "warning";
 								} else {
-									info = "error";
+									severity = "error";
 									isSucceeded = false;
 								}
 								Console.Error.WriteLine(
 									"{0}: {1} {2}{3}: {4}",
-									identifiedResult,
-									info,
+									source,
+									severity,
 									error.ErrorReporterIdentifier,
 									ErrorMessage.FormatCode((uint)error.Code),
 									error.Message);

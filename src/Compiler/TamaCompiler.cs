@@ -87,7 +87,7 @@ namespace Melbenex.Tama.Compiler {
 						assemblyIdentity = assembly.GetAssemblyIdentity();
 						break;
 					} else {
-						assemblyReference = assembly.AssemblyReferences.FirstOrDefault(assemblyReference1 => assemblyReference1.Name.UniqueKey == assemblyUniqueKey);
+						assemblyReference = assembly.AssemblyReferences.FirstOrDefault(reference => reference.Name.UniqueKey == assemblyUniqueKey);
 						if (assemblyReference != null) // Reference.
 						{
 							assemblyIdentity = assemblyReference.ResolvedAssembly.AssemblyIdentity;

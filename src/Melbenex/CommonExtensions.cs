@@ -45,18 +45,18 @@ namespace Melbenex {
 			var sb = new StringBuilder();
 			var source = ex.Source;
 			if (source != null) {
-				bool sourceNotNull;
+				bool sourceIsOtherAssembly;
 				// The Source prefix is written only when it names an assembly other than the one
 				// whose method is on the top frame. With no frames, as for an exception never
 				// thrown, the prefix is always written.
 				var st = new StackTrace(ex, fNeedFileInfo: false);
 				if (st.FrameCount > 0) {
-					var source2 = st.GetFrame(0).GetMethod();
-					var eSourceName = source2.Module.Assembly.GetName().Name;
-					sourceNotNull = source != eSourceName;
+					var topMethod = st.GetFrame(0).GetMethod();
+					var topAssemblyName = topMethod.Module.Assembly.GetName().Name;
+					sourceIsOtherAssembly = source != topAssemblyName;
 				} else
-					sourceNotNull = true;
-				if (sourceNotNull)
+					sourceIsOtherAssembly = true;
+				if (sourceIsOtherAssembly)
 					sb.Append(source + ": ");
 			}
 			sb.Append(ex.Message);

@@ -76,7 +76,7 @@ namespace Melbenex.Tama.Compiler.MSBuild {
 				).ToArray();
 
 				this.AssemblerSources = retriever.GetSources().Select(
-					assembly => new Microsoft.Build.Utilities.TaskItem(assembly)
+					source => new Microsoft.Build.Utilities.TaskItem(source)
 				).ToArray();
 			} finally {
 				// Unloads even when retrieval throws, so the inspected assembly never stays loaded
