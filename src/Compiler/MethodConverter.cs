@@ -441,7 +441,7 @@ namespace Melbenex.Tama.Compiler {
 		}
 
 		internal static string GetName(ITypeReference type) {
-			return TypeHelper.GetTypeName(type, Microsoft.Cci.NameFormattingOptions.OmitContainingNamespace | Microsoft.Cci.NameFormattingOptions.UseTypeKeywords);
+			return TypeHelper.GetTypeName(type, NameFormattingOptions.OmitContainingNamespace | NameFormattingOptions.UseTypeKeywords);
 		}
 
 		internal void ReportError(ILocation location, ErrorCode errorCode, params object[] args) {
@@ -593,12 +593,12 @@ namespace Melbenex.Tama.Compiler {
 							if (param == null) {
 								this.ReportError(current, ErrorCode.InternalError, "Parameter definition not present.");
 							} else {
-								string rank = GetName(param.Type);
+								string typeName = GetName(param.Type);
 								uint offset, size;
 								this.GetOffsetAndSizeOf(param, out offset, out size);
 								// The slot offset of the argument is emitted so the instruction
 								// can form its address within the frame.
-								this.generator.Emit(TamaOperationCode.LoadLocalHome, current, string.Format(CultureInfo.InvariantCulture, "load home of {0}th argument {1} : {2}", param.Index, param.Name, rank), offset);
+								this.generator.Emit(TamaOperationCode.LoadLocalHome, current, string.Format(CultureInfo.InvariantCulture, "load home of {0}th argument {1} : {2}", param.Index, param.Name, typeName), offset);
 							}
 						} break;
 
@@ -607,10 +607,10 @@ namespace Melbenex.Tama.Compiler {
 							var local = (ILocalDefinition)operation.Value;
 							bool isModified;
 							var localName = this.programConverter.Host.SourceLocationProvider.GetSourceNameFor(local, out isModified);
-							string rank = GetName(local.Type);
+							string typeName = GetName(local.Type);
 							uint offset, size;
 							this.GetOffsetAndSizeOf(local, out offset, out size);
-							this.generator.Emit(TamaOperationCode.LoadLocalHome, current, string.Format(CultureInfo.InvariantCulture, "load home of local variable {0} : {1}", localName, rank), offset);
+							this.generator.Emit(TamaOperationCode.LoadLocalHome, current, string.Format(CultureInfo.InvariantCulture, "load home of local variable {0} : {1}", localName, typeName), offset);
 						} break;
 
 					case OperationCode.Ldc_I4_M1:
@@ -970,19 +970,19 @@ namespace Melbenex.Tama.Compiler {
 								}
 
 								uint offset = GetFieldOffsetWithinType(fieldDefinition);
-								string identifier = string.Format(CultureInfo.InvariantCulture, "load field {0} : {1}", fieldDefinition.Name, GetName(fieldDefinition.Type));
+								string comment = string.Format(CultureInfo.InvariantCulture, "load field {0} : {1}", fieldDefinition.Name, GetName(fieldDefinition.Type));
 								uint size = GetSizeOfType(fieldDefinition.Type);
 								if (size == 1) {
 									if (valueTypeFieldSize.HasValue) {
-										this.generator.Emit(TamaOperationCode.LoadValueTypeField, current, identifier, valueTypeFieldSize.Value, offset);
+										this.generator.Emit(TamaOperationCode.LoadValueTypeField, current, comment, valueTypeFieldSize.Value, offset);
 									} else {
-										this.generator.Emit(TamaOperationCode.LoadField, current, identifier, offset);
+										this.generator.Emit(TamaOperationCode.LoadField, current, comment, offset);
 									}
 								} else {
 									if (valueTypeFieldSize.HasValue) {
-										this.generator.Emit(TamaOperationCode.LoadValueTypeFieldSized, current, identifier, valueTypeFieldSize.Value, (uint)size, offset);
+										this.generator.Emit(TamaOperationCode.LoadValueTypeFieldSized, current, comment, valueTypeFieldSize.Value, size, offset);
 									} else {
-										this.generator.Emit(TamaOperationCode.LoadFieldSized, current, identifier, (uint)size, offset);
+										this.generator.Emit(TamaOperationCode.LoadFieldSized, current, comment, size, offset);
 									}
 								}
 							}
@@ -1005,12 +1005,12 @@ namespace Melbenex.Tama.Compiler {
 								this.ReportError(current, ErrorCode.InternalError, "Field value expected.");
 							} else {
 								uint offset = GetFieldOffsetWithinType(fieldDefinition);
-								string identifier = string.Format(CultureInfo.InvariantCulture, "store field {0} : {1}", fieldDefinition.Name, GetName(fieldDefinition.Type));
+								string comment = string.Format(CultureInfo.InvariantCulture, "store field {0} : {1}", fieldDefinition.Name, GetName(fieldDefinition.Type));
 								uint size = GetSizeOfType(fieldDefinition.Type);
 								if (size == 1) {
-									this.generator.Emit(TamaOperationCode.StoreField, current, identifier, offset);
+									this.generator.Emit(TamaOperationCode.StoreField, current, comment, offset);
 								} else {
-									this.generator.Emit(TamaOperationCode.StoreFieldSized, current, identifier, size, offset);
+									this.generator.Emit(TamaOperationCode.StoreFieldSized, current, comment, size, offset);
 								}
 							}
 						}
@@ -1020,12 +1020,12 @@ namespace Melbenex.Tama.Compiler {
 							var fieldDefinition = operation.Value as IFieldDefinition;
 							uint offset;
 							if (this.programConverter.TryGetStaticFieldOffset(fieldDefinition, this.method, out offset)) {
-								string identifier = string.Format(CultureInfo.InvariantCulture, "load static field {0} : {1}", fieldDefinition.Name, GetName(fieldDefinition.Type));
+								string comment = string.Format(CultureInfo.InvariantCulture, "load static field {0} : {1}", fieldDefinition.Name, GetName(fieldDefinition.Type));
 								uint size = GetSizeOfType(fieldDefinition.Type);
 								if (size == 1) {
-									this.generator.Emit(TamaOperationCode.LoadAbsolute, current, identifier, offset);
+									this.generator.Emit(TamaOperationCode.LoadAbsolute, current, comment, offset);
 								} else {
-									this.generator.Emit(TamaOperationCode.LoadAbsoluteSized, current, identifier, size, offset);
+									this.generator.Emit(TamaOperationCode.LoadAbsoluteSized, current, comment, size, offset);
 								}
 							} else {
 								this.ReportError(current, ErrorCode.InternalError, "Static field value expected.");
@@ -1048,12 +1048,12 @@ namespace Melbenex.Tama.Compiler {
 							var fieldDefinition = operation.Value as IFieldDefinition;
 							uint offset;
 							if (this.programConverter.TryGetStaticFieldOffset(fieldDefinition, this.method, out offset)) {
-								string identifier = string.Format(CultureInfo.InvariantCulture, "store static field {0} : {1}", fieldDefinition.Name, GetName(fieldDefinition.Type));
+								string comment = string.Format(CultureInfo.InvariantCulture, "store static field {0} : {1}", fieldDefinition.Name, GetName(fieldDefinition.Type));
 								uint size = GetSizeOfType(fieldDefinition.Type);
 								if (size == 1) {
-									this.generator.Emit(TamaOperationCode.StoreAbsolute, current, identifier, offset);
+									this.generator.Emit(TamaOperationCode.StoreAbsolute, current, comment, offset);
 								} else {
-									this.generator.Emit(TamaOperationCode.StoreAbsoluteSized, current, identifier, size, offset);
+									this.generator.Emit(TamaOperationCode.StoreAbsoluteSized, current, comment, size, offset);
 								}
 							} else {
 								this.ReportError(current, ErrorCode.InternalError, "Static field value expected.");
@@ -1079,11 +1079,11 @@ namespace Melbenex.Tama.Compiler {
 					case OperationCode.Newarr: {
 							var arrayType = (IArrayTypeReference)operation.Value;
 							uint size = GetSizeOfType(arrayType.ElementType);
-							string identifier = string.Format(CultureInfo.InvariantCulture, "allocate {0}", GetName(arrayType));
+							string comment = string.Format(CultureInfo.InvariantCulture, "allocate {0}", GetName(arrayType));
 							if (size == 1) {
-								this.generator.Emit(TamaOperationCode.NewArray, current, identifier);
+								this.generator.Emit(TamaOperationCode.NewArray, current, comment);
 							} else {
-								this.generator.Emit(TamaOperationCode.NewArraySized, current, identifier, size);
+								this.generator.Emit(TamaOperationCode.NewArraySized, current, comment, size);
 							}
 						}
 						break;
@@ -1097,11 +1097,11 @@ namespace Melbenex.Tama.Compiler {
 							// The operand is used directly as the element type, so its size gives
 							// the element stride.
 							uint elementsize = GetSizeOfType(arrayType);
-							string identifier = string.Format(CultureInfo.InvariantCulture, "load address of element : {0}", GetName(arrayType));
+							string comment = string.Format(CultureInfo.InvariantCulture, "load address of element : {0}", GetName(arrayType));
 							if (elementsize == 1) {
-								this.generator.Emit(TamaOperationCode.LoadElementAddress, current, identifier);
+								this.generator.Emit(TamaOperationCode.LoadElementAddress, current, comment);
 							} else {
-								this.generator.Emit(TamaOperationCode.LoadElementAddressSized, current, identifier, elementsize);
+								this.generator.Emit(TamaOperationCode.LoadElementAddressSized, current, comment, elementsize);
 							}
 						}
 						break;

@@ -319,23 +319,23 @@ namespace Melbenex.Tama.Compiler {
 		}
 
 		void SubstituteRegisterCall(IOperation call, ICustomAttribute attribute) {
-			var methodRef = ((IMethodReference)call.Value).ResolvedMethod;
+			var method = ((IMethodReference)call.Value).ResolvedMethod;
 			var location = call.Location;
 			// Composite accessors push a RegisterSlot instead of a type, so the following register
 			// access can pop it with PopRegisterEvalStack; the call itself becomes a Skip.
 			if (TypeHelper.TypesAreEquivalent(attribute.Type, types.TamaRegisterCompositeAttribute)) {
 				// processing as part of load/store element operation
-				PushRegisterEvalStack(ProcessRegisterCall(true, attribute, location, methodRef));
+				PushRegisterEvalStack(ProcessRegisterCall(true, attribute, location, method));
 				substitutions.Add(
 					location,
 					new TamaOperation(location, TamaOperationCode.Skip, "substituted register composite retrieval")
 				);
 			} else if (TypeHelper.TypesAreEquivalent(attribute.Type, types.TamaRegisterLoadAttribute)) {
 				// load register
-				var result = methodRef.Type;
+				var result = method.Type;
 				UInt32 sizeOfResult = TypeHelper.SizeOfType(result);
 
-				RegisterSlot slot = ProcessRegisterCall(false, attribute, location, methodRef);
+				RegisterSlot slot = ProcessRegisterCall(false, attribute, location, method);
 
 				var esiObjectIndex = GetEsiObjectIndex(call.Location, slot, sizeOfResult, slot.Offset);
 
@@ -351,12 +351,12 @@ namespace Melbenex.Tama.Compiler {
 				PushEvalStack(result);
 			} else if (TypeHelper.TypesAreEquivalent(attribute.Type, types.TamaRegisterStoreAttribute)) {
 				// store register
-				var operand = methodRef.Parameters.First().Type;
+				var operand = method.Parameters.First().Type;
 				UInt32 sizeOfOperand = TypeHelper.SizeOfType(operand);
 
 				// retrieve operand from stack
 				PopEvalStack(location);
-				RegisterSlot slot = ProcessRegisterCall(false, attribute, location, methodRef);
+				RegisterSlot slot = ProcessRegisterCall(false, attribute, location, method);
 
 				var esiObjectIndex = GetEsiObjectIndex(call.Location, slot, sizeOfOperand, slot.ShadowOffset);
 
@@ -370,7 +370,7 @@ namespace Melbenex.Tama.Compiler {
 					)
 				);
 			} else if (TypeHelper.TypesAreEquivalent(attribute.Type, types.TamaRegisterLoadElementAttribute)) {
-				var result = methodRef.Type;
+				var result = method.Type;
 				UInt32 sizeOfResult = TypeHelper.SizeOfType(result);
 
 				// retrieve index from stack
@@ -393,7 +393,7 @@ namespace Melbenex.Tama.Compiler {
 				);
 				PushEvalStack(result);
 			} else if (TypeHelper.TypesAreEquivalent(attribute.Type, types.TamaRegisterStoreElementAttribute)) {
-				var operand = methodRef.Parameters.ElementAt(1).Type;
+				var operand = method.Parameters.ElementAt(1).Type;
 				UInt32 sizeOfOperand = TypeHelper.SizeOfType(operand);
 
 				// retrieve operand from stack
@@ -416,8 +416,8 @@ namespace Melbenex.Tama.Compiler {
 						esiObjectIndex
 					)
 				);
-			} else if (methodRef.Name.Value == "get_Length") {
-				var result = methodRef.Type;
+			} else if (method.Name.Value == "get_Length") {
+				var result = method.Type;
 				RegisterSlot slot = PopRegisterEvalStack(location);
 				substitutions.Add(
 					location,
@@ -779,7 +779,7 @@ namespace Melbenex.Tama.Compiler {
 				// Conv_R8 that must follow does the actual type change.
 				case OperationCode.Conv_R_Un:
 					var followingCode = operations.Successor(operation).OperationCode;
-					void ReportReversingError() {
+					void ReportUnsupportedConversion() {
 						owner.ReportError(location, ErrorCode.InternalError, "Unsupported conversion scheme from unsigned integer to floating point.");
 					}
 
@@ -789,7 +789,7 @@ namespace Melbenex.Tama.Compiler {
 							break;
 
 						default:
-							ReportReversingError();
+							ReportUnsupportedConversion();
 							break;
 					}
 					break;
@@ -859,9 +859,8 @@ namespace Melbenex.Tama.Compiler {
 
 				// OperationCode.Newarr
 				case OperationCode.Newarr:
-					var operationValue = operation.Value;
 					PopEvalStack(location);
-					PushEvalStack(operationValue as ITypeReference);
+					PushEvalStack(operation.Value as ITypeReference);
 					break;
 
 				// OperationCode.Ldlen

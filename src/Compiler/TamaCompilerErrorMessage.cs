@@ -17,8 +17,7 @@ namespace Melbenex.Tama.Compiler {
 			params object[] args
 		) {
 			this.errorReporter = errorReporter;
-			var theMessage = ErrorMessage.Create(errorCode, args);
-			this.message = theMessage;
+			this.message = ErrorMessage.Create(errorCode, args);
 			var primarySourceLocations = sourceLocationProvider.GetPrimarySourceLocationsFor(locations);
 			// Primary source locations are preferred; otherwise the first raw location is used,
 			// and with none at all Dummy.Location keeps Location non-null.
@@ -37,8 +36,8 @@ namespace Melbenex.Tama.Compiler {
 
 		[SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0", Justification = "Interface is uneditable.")]
 		public ISourceErrorMessage MakeShallowCopy(ISourceDocument targetDocument) {
-			var local = this.SourceLocation;
-			if (local != null && local.SourceDocument == targetDocument)
+			var sourceLocation = this.SourceLocation;
+			if (sourceLocation != null && sourceLocation.SourceDocument == targetDocument)
 				return this;
 			else
 				throw new System.NotImplementedException();

@@ -48,7 +48,7 @@ namespace Melbenex.Tama.Compiler {
 		internal bool ErrorReported { get; private set; }
 
 		void ReportError(ILocation location, ErrorCode errorCode, params object[] args) {
-			var message = new TamaCompilerErrorMessage(this.host.SourceLocationProvider, this, (new[] { location }), errorCode, args);
+			var message = new TamaCompilerErrorMessage(this.host.SourceLocationProvider, this, new[] { location }, errorCode, args);
 			this.ErrorReported |= !message.IsWarning;
 			this.host.ReportError(message);
 		}
@@ -73,15 +73,15 @@ namespace Melbenex.Tama.Compiler {
 		internal void PushMethod(IMethodDefinition method, Task? task) {
 			// Every method pushed here is also added to the program, so its operations are emitted
 			// even when it is neither init nor task.
-			TamaMethod tamaMehod = new TamaMethod(MemberHelper.GetMethodSignature(method, NameFormattingOptions.None));
+			TamaMethod tamaMethod = new TamaMethod(MemberHelper.GetMethodSignature(method, NameFormattingOptions.None));
 
-			this.methodStack.Push(tamaMehod);
-			this.currentProgram.Methods.Add(tamaMehod);
+			this.methodStack.Push(tamaMethod);
+			this.currentProgram.Methods.Add(tamaMethod);
 
 			// The static constructor becomes the init entry point and is never also registered as
 			// a task.
 			if (method.IsStaticConstructor) {
-				this.currentProgram.InitMethod = tamaMehod;
+				this.currentProgram.InitMethod = tamaMethod;
 			} else if (task != null) {
 				if (this.currentProgram.Tasks.ContainsKey(task.Value)) {
 					this.ReportError(
@@ -90,7 +90,7 @@ namespace Melbenex.Tama.Compiler {
 						task.Value
 					);
 				} else {
-					this.currentProgram.Tasks[task.Value] = tamaMehod;
+					this.currentProgram.Tasks[task.Value] = tamaMethod;
 				}
 			}
 		}
