@@ -13,7 +13,7 @@ namespace Melbenex.Tama.Compiler {
 			for (int i = 0; i < method.Operations.Count; i++) {
 				// Removal moves references to the next operation, so removing a trailing skip that
 				// is referenced would leave nothing to take them.
-				TamaOperation operation = method.Operations[(int)i];
+				TamaOperation operation = method.Operations[i];
 				if (operation.OperationCode == TamaOperationCode.Skip && method.Operations.Count > 1) {
 					if (!operation.HasReferences || i < method.Operations.Count - 1) {
 						method.RemoveOperationAt(i);

@@ -24,7 +24,7 @@ namespace Melbenex.Tama.Compiler {
 		/// last operation while it has references would go out of range.
 		/// </summary>
 		public void RemoveOperationAt(int operationIndex) {
-			TamaOperation operation = this.Operations[(int)operationIndex];
+			TamaOperation operation = this.Operations[operationIndex];
 
 			this.Operations.RemoveAt(operationIndex);
 

@@ -72,13 +72,13 @@ namespace Melbenex.Tama.Compiler {
 			// Offset, mnemonic and three argument columns keep every listing line aligned.
 			this.writer.Write("0x{0,-11:x8}", operation.Offset);
 
-			this.writer.Write("{0,-10}", operation.OpCode.ToString().Replace('_', '.'));
+			this.writer.Write("{0,-10}", operation.OpCode.Replace('_', '.'));
 			this.argumentCount = 0;
 
 			base.Visit(operation);
 
 			// Pads missing arguments up to three columns so that the comment column lines up.
-			while (this.argumentCount < 3) {
+			while (this.argumentCount < TamaOperation.MAX_ARGUMENT_COUNT) {
 				this.writer.Write("{0,-13}", ' ');
 				this.argumentCount++;
 			}
